@@ -77,6 +77,7 @@ public class GameManager : MonoBehaviour
     }
 
     public int GameOverCount { get; set; }
+    public bool HasRevivedOnce { get { return hasRevivedOnce; } }
     private void Awake()
 	{
         Locked = true;

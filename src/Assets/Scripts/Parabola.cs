@@ -61,7 +61,7 @@ public class Parabola : MonoBehaviour
 
         while (elapse_time < flightDuration)
         {
-            objectToMove.Translate(Vx * Time.deltaTime, (Vy - (gravity * elapse_time)) * Time.deltaTime, 0.0f);
+            objectToMove.Translate(Vx * Time.deltaTime, (Vy - (gravity * elapse_time)) * Time.deltaTime, 0.0f, Space.World);
             elapse_time += Time.deltaTime;
             yield return null;
         }

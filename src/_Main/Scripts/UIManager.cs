@@ -163,7 +163,7 @@ public class UIManager : MonoBehaviour {
 		bestTextGO.text = bestText.text;
 		scoreTextGO.text = "Score: " + Stats.Instance.Score;
 		if(!revive) {
-			string randomMessage = GameManager.Instance.Reviving ? "Oops, tough luck." : "Go home noob.";
+			string randomMessage = GameManager.Instance.HasRevivedOnce ? "Oops, tough luck." : "Go home noob.";
 			gameOverExtra.text = randomMessage;
 			overEffect.Animate();
 			overEffect.AnimateChilds();

@@ -1,0 +1,7 @@
+public enum Impact {
+	None,
+	Cut,
+	Burn,
+	Boil,
+	Smash
+}
