@@ -124,7 +124,7 @@ public class InputController : MonoBehaviour
             yield return null;
         }
     }
-    IEnumerator ChangeSpeedOverTimeNew(float targetSpeed, float rateOfChange = 1.5f, bool shallRevive = false)
+    IEnumerator ChangeSpeedOverTimeNew(float targetSpeed, float duration = 1.5f, bool shallRevive = false)
     {
         if (Jumping)
             targetSpeed = 7;
@@ -132,11 +132,11 @@ public class InputController : MonoBehaviour
         float currentSpeed = speed;
 
         float elapsed = 0;
-        while(elapsed < rateOfChange)
+        while(elapsed < duration)
         {
             elapsed += Time.deltaTime;
-            speed = Mathf.Lerp(currentSpeed, targetSpeed, Mathf.Clamp01(elapsed / rateOfChange));
-            ratio = Mathf.Clamp01(elapsed / rateOfChange);
+            speed = Mathf.Lerp(currentSpeed, targetSpeed, Mathf.Clamp01(elapsed / duration));
+            ratio = Mathf.Clamp01(elapsed / duration);
             yield return null;
         }
         if(shallRevive)
