@@ -163,8 +163,7 @@ public class UIManager : MonoBehaviour {
 		bestTextGO.text = bestText.text;
 		scoreTextGO.text = "Score: " + Stats.Instance.Score;
 		if(!revive) {
-			string randomMessage = GameManager.Instance.HasRevivedOnce ? "Oops, tough luck." : "Go home noob.";
-			gameOverExtra.text = randomMessage;
+			gameOverExtra.text = GameManager.Instance.HasRevivedOnce ? "Oops, tough luck." : "Go home noob.";
 			overEffect.Animate();
 			overEffect.AnimateChilds();
 		}
