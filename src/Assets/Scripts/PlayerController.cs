@@ -29,7 +29,7 @@ public class PlayerController : MonoBehaviour
     
     Vector3 initialPosition;
     
-    Quaternion roationLimit = Quaternion.identity;
+    Quaternion rotationLimit = Quaternion.identity;
     Quaternion targetRotation = Quaternion.identity;
     Vector3 ikTargetPosition;
     Vector3 ikTargetPositionLower;
@@ -117,7 +117,7 @@ public class PlayerController : MonoBehaviour
             elapsedTime += (Time.deltaTime * 2);
         }
         float val = curve.Evaluate(Mathf.Clamp01(elapsedTime / timeLimit));
-        bone.localRotation = Quaternion.SlerpUnclamped(roationLimit, targetRotation, val);
+        bone.localRotation = Quaternion.SlerpUnclamped(rotationLimit, targetRotation, val);
         lowerLimit = Mathf.LerpUnclamped(0, 75, val);
     }
     void RotateNew(AnimationCurve curve)
@@ -138,7 +138,7 @@ public class PlayerController : MonoBehaviour
     void SetupValues(float rotationAmount, float limit)
     {
         elapsedTime = 0;
-        roationLimit = Quaternion.Euler(Vector3.forward * limit);
+        rotationLimit = Quaternion.Euler(Vector3.forward * limit);
         targetRotation = Quaternion.Euler(Vector3.forward * rotationAmount);
     }
     void SetupValues(Vector3 ikTarget, Vector3 ikLower)
@@ -147,7 +147,7 @@ public class PlayerController : MonoBehaviour
         ikTargetPosition = ikTarget;
         ikTargetPositionLower = ikLower;
     }
-    void OnInputRecieved(float speed, bool jump)
+    void OnInputReceived(float speed, bool jump)
     {
         animator.speed = jump? 0.75f: speed / 5 + 1;
         jumping = jump;
@@ -187,10 +187,10 @@ public class PlayerController : MonoBehaviour
     {
         for(int k  = 0; k< impactTypes.Length; k++)
         {
-            Impact impat = impactTypes[k];
-            if (states.ContainsKey(impat))
+            Impact impact = impactTypes[k];
+            if (states.ContainsKey(impact))
             {
-                states[impat].SetActive(false);
+                states[impact].SetActive(false);
             }
         }
         states[Impact.None].SetActive(true);
@@ -204,7 +204,7 @@ public class PlayerController : MonoBehaviour
         GameManager.Instance.OnRetry += Reset;
         GameManager.Instance.OnRevive += Reset;
         InputController.Instance.TouchUpdate += OnTouchEvent;
-        InputController.Instance.InputUpdate += OnInputRecieved;
+        InputController.Instance.InputUpdate += OnInputReceived;
 
     }
     private void OnDisable()
@@ -217,7 +217,7 @@ public class PlayerController : MonoBehaviour
         if (InputController.Instance)
         {
             InputController.Instance.TouchUpdate -= OnTouchEvent;
-            InputController.Instance.InputUpdate -= OnInputRecieved;
+            InputController.Instance.InputUpdate -= OnInputReceived;
         }
     }
     private void OnCollisionEnter2D(Collision2D target)

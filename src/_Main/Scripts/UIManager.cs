@@ -39,7 +39,7 @@ public class UIManager : MonoBehaviour {
 		CoinsText = Stats.Instance.Coins.ToString();
 		bestText.text = "Best: " + Stats.Instance.Best;
 
-		UpdateIAPInteractbility();
+		UpdateIAPInteractability();
 	}
 
 	void Start() {
@@ -47,7 +47,7 @@ public class UIManager : MonoBehaviour {
 		mainEffect.AnimateChilds();
 	}
 
-	void UpdateIAPInteractbility() {
+	void UpdateIAPInteractability() {
 		foreach (Button button in iapButtons) {
 			button.interactable = Application.internetReachability != NetworkReachability.NotReachable;
 		}
@@ -171,12 +171,12 @@ public class UIManager : MonoBehaviour {
 
 	void OnApplicationFocus(bool hasFocus) {
 		print("Debug: OnApplicationFocus: " + hasFocus);
-		UpdateIAPInteractbility();
+		UpdateIAPInteractability();
 	}
 
 	void OnApplicationPause(bool isPause) {
 		print("Debug: OnApplicationPause: " + isPause);
-		UpdateIAPInteractbility();
+		UpdateIAPInteractability();
 	}
 
 	void OnEnable() {
